@@ -114,7 +114,7 @@ public class HUD : MonoBehaviour
         hurtDelta = 1;
     }
 
-    public void showMessage(string message, float time)
+    public void showMessage(string message, float time = 0.2f)
     {
         infoMessageText.text = message;
         infoMessageDelta = time;

@@ -251,7 +251,7 @@ public class Player : MonoBehaviour {
 			    Hitbox hitbox = hit.collider.gameObject.GetComponent<Hitbox> ();
 			    if (hitbox.part == Hitbox.Part.Head) {
 				    enemy.giveDamage (85);
-			    } else if (hitbox.part == Hitbox.Part.Body) {
+			    } else if (hitbox.part == Hitbox.Part.Torso) {
 				    enemy.giveDamage (25);
 			    } else {
 				    enemy.giveDamage (20);
