@@ -97,7 +97,7 @@ namespace UnityEngine
         static Vector3 Angles(Vector3 right, Vector3 up, Vector3 forward)
         {
             bool straight = MathF.Abs(forward.y) > 0.9999f;
-            float pitch = MathF.Asin(Mathf.Clamp(-forward.y, -1, 1));
+            float pitch = MathF.Atan2(-forward.y, MathF.Sqrt(forward.x * forward.x + forward.z * forward.z));
             float yaw = straight ? MathF.Atan2(-right.z, right.x) : MathF.Atan2(forward.x, forward.z);
             float roll = straight ? 0 : MathF.Atan2(right.y, up.y);
             return new Vector3(Degrees(pitch), Degrees(yaw), Degrees(roll));
