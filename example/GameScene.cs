@@ -109,11 +109,11 @@ public static class GameScene
         hud.seedInfoText = Label(hudPanel, "Seed Info");
         hud.reloadText = Label(hudPanel, "Reload", "Reload [R]");
         hud.reloadText.gameObject.SetActive(false);
-        hud.gunFlare = Make("Gun Flare", Vector3.zero, null, false);
-        hud.gunModelParent = Make("Gun Model Parent", Vector3.zero, overlayCamera.gameObject);
-        hud.gunModel = Make("Gun Model", Vector3.zero);
-        hud.wateringCanParent = Make("Watering Can Parent", Vector3.zero, overlayCamera.gameObject);
-        hud.wateringCanModel = Make("Watering Can Model", Vector3.zero);
+        hud.gunFlare = Make("Gun Flare", Vector3.zero, hudPanel, false);
+        hud.gunModelParent = Make("Gun Model Parent", Vector3.zero, hudPanel);
+        hud.gunModel = Make("Gun Model", Vector3.zero, hudPanel);
+        hud.wateringCanParent = Make("Watering Can Parent", Vector3.zero, hudPanel);
+        hud.wateringCanModel = Make("Watering Can Model", Vector3.zero, hudPanel);
         hud.waves = waves;
         hud.roundText = Label(hudPanel, "Round");
         hud.roundTextBig = Label(hudPanel, "Round Big");

@@ -99,9 +99,9 @@ public class FarmTests
     {
         Game.Start(waves: false);
         Crop crop = Game.Plant();
-        Game.Run("3610");
+        Game.Run("6900");
         Assert.True(crop.occupied);
-        Game.Run("3610");
+        Game.Run("320");
         Assert.False(crop.occupied);
         Assert.DoesNotContain(crop, Game.Find<Hive>().crops);
     }

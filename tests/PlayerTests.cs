@@ -53,7 +53,8 @@ public class PlayerTests
     public void AMissLeavesAnImpactSoundAndAnEmptyGunClicks()
     {
         Player player = Game.Start(waves: false);
-        Game.Run("1 x=60 y=-20 Mouse0");
+        Game.Run("1 x=60 y=-20 Mouse0", "1", "1 Mouse0");
+        Assert.Equal(7, player.gunMagAmmo);
         Assert.Equal(Color.white, Game.Hud.crosshair.color);
         Assert.Contains(Game.All<SoundSpot>(), spot => spot.audioSource.clip == player.bulletImpactSound && spot.transform.position.y == 0);
         player.gunMagAmmo = 0;

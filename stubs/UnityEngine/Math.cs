@@ -56,7 +56,7 @@ namespace UnityEngine
     // Unity's order: Euler rotates about z, then x, then y; positive x looks down; yaw 0 looks along +z.
     public struct Quaternion
     {
-        public float x, y, z, w;
+        float x, y, z, w;
 
         Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
