@@ -128,9 +128,9 @@ public class Enemy : MonoBehaviour
                 cropDelta = 4;
                 if (Random.Range(0, 100) <= 35)
                 {
-                    var hivesByDistance = from h in hive.crops orderby h.distance(transform.position) ascending select h;
-                    Crop[] c = hivesByDistance.ToArray();
-                    targetCrop = c[Random.Range(0, Mathf.Min(c.Length, 3))];
+                    var cropsByDistance = from crop in hive.crops orderby crop.distance(transform.position) ascending select crop;
+                    Crop[] nearestCrops = cropsByDistance.ToArray();
+                    targetCrop = nearestCrops[Random.Range(0, Mathf.Min(nearestCrops.Length, 3))];
                 }
             }
         }
@@ -163,12 +163,12 @@ public class Enemy : MonoBehaviour
     {
         health -= strength;
         navDelta = 0;
-        GameObject fx = Instantiate(soundSpotPrefab);
-        fx.SetActive(true);
-        fx.transform.position = transform.position;
-        SoundSpot s = fx.GetComponent<SoundSpot>();
-        s.audioSource.clip = hitSounds[Random.Range(0, hitSounds.Length)];
-        s.audioSource.Play();
+        GameObject soundSpotObject = Instantiate(soundSpotPrefab);
+        soundSpotObject.SetActive(true);
+        soundSpotObject.transform.position = transform.position;
+        SoundSpot soundSpot = soundSpotObject.GetComponent<SoundSpot>();
+        soundSpot.audioSource.clip = hitSounds[Random.Range(0, hitSounds.Length)];
+        soundSpot.audioSource.Play();
         if (targetCrop != null && Random.Range(0, 100) < 15)
         {
             targetCrop = null;
