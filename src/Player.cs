@@ -182,7 +182,7 @@ public class Player : MonoBehaviour {
             return;
         gunFireDelta -= Time.deltaTime;
 
-        hud.reloadText.gameObject.SetActive(((float)gunMagAmmo / (float)gun.magSize) <= 0.3f && gunReserveAmmo > 0 && activity == 0);
+        hud.reloadText.gameObject.SetActive(((float)gunMagAmmo / gun.magSize) <= 0.3f && gunReserveAmmo > 0 && activity == 0);
         //Shoot
         if (gunMagAmmo > 0 && gunFireDelta <= 0 && Input.GetMouseButtonDown(0)) {
             gunMagAmmo--;
