@@ -102,8 +102,7 @@ public class Utility : MonoBehaviour {
     }
 
     public static float angleBetweenDirections(Vector3 from, Vector3 to) {
-        float r = Vector3.Angle(from, to);
-        return r;
+        return Vector3.Angle(from, to);
     }
 
     public static bool angleInCone(float angle, float coneLeftAngle, float coneRightAngle) {
@@ -164,8 +163,8 @@ public class Utility : MonoBehaviour {
 
     //MD5 Hashing
     public static string md5(string value) {
-        byte[] encodedPassword = new UTF8Encoding().GetBytes(value);
-        byte[] hash = ((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(encodedPassword);
+        byte[] encodedValue = new UTF8Encoding().GetBytes(value);
+        byte[] hash = ((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(encodedValue);
         string returnValue = "";
         for (int i = 0; i < hash.Length; i++) {
             returnValue += Convert.ToString(hash[i], 16).PadLeft(2, '0');
