@@ -1,4 +1,4 @@
-// The game's one scene, built in code as Unity would load it (shared/scene.md).
+// The game's one scene, built in code as Unity would load it.
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The start: does Unity's part for the game's one scene (shared/scene.md). It builds the scene, plays typed
+// The start: does Unity's part for the game's one scene. It builds the scene, plays typed
 // input lines ("<frames> <token> ...") and prints, after each line, what the player sees.
 using System;
 using System.Collections.Generic;
